@@ -19,7 +19,7 @@ public class AICar : MonoBehaviour
     {
 
     }
-    void OnTiggerEnter(Collider other)
+    void OnTriggerEnter(Collider other)
     {
         Debug.Log("Car Collide");
     }

@@ -22,8 +22,8 @@ public abstract class ButtonFunctions : MonoBehaviour
 
     public virtual void Sound()
     {
-
-
+        if (GameStateManager.instance.GetSoundState()) GameStateManager.instance.SoundOff(); else GameStateManager.instance.SoundOn();
+        AudioListener.volume = GameStateManager.instance.GetSoundState() ? 1 : 0;
     }
     public virtual void Pause()
     {

@@ -16,9 +16,7 @@ public class PositionManager : MonoBehaviour {
             // Only active buses move. Each picks independently, so two can land on the same spot.
             if (temp.gameObject.activeSelf)
             {
-               // Integer Random.Range excludes its max, so with 4 positions only indices 0 to 2
-               // are picked.
-               Transform newTransforms = Positions[Random.Range(0, Positions.Length-1)];
+               Transform newTransforms = Positions[Random.Range(0, Positions.Length)];
                 // Local values are copied, so they line up only when both objects share a parent
                 // frame.
                 temp.transform.localPosition = newTransforms.localPosition;
@@ -40,7 +38,7 @@ public class PositionManager : MonoBehaviour {
         {
             if (temp.gameObject.activeSelf)
             {
-                Transform newTransforms = Positions[Random.Range(0, Positions.Length - 1)];
+                Transform newTransforms = Positions[Random.Range(0, Positions.Length)];
                 temp.transform.localPosition = newTransforms.localPosition;
                 temp.transform.localRotation = newTransforms.localRotation;
 
