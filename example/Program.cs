@@ -99,17 +99,18 @@ public static class Program
     {
         GameObject go = Active(name), other = Active(otherName);
         if (go == null || other == null) return;
+        var collider = go.GetComponent<Collider>();
         if (!trigger)
         {
             go.SendMessage("OnCollisionEnter", new Collision(other));
             other.SendMessage("OnCollisionEnter", new Collision(go));
         }
-        else if (go.GetComponent<Collider>() == null || !go.GetComponent<Collider>().enabled)
+        else if (collider == null || !collider.enabled)
             Console.WriteLine(name + " has no enabled collider");
         else
         {
             go.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
-            other.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
+            other.SendMessage("OnTriggerEnter", collider);
         }
     }
 

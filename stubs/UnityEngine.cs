@@ -35,7 +35,6 @@ namespace UnityEngine
         public static void Destroy(Object target)
         {
             if (target is Component c) c.gameObject.components.Remove(c);
-            if (target is MonoBehaviour m) m.on = false;
             target.destroyed = true;
         }
     }
