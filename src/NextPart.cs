@@ -61,6 +61,7 @@ public class NextPart : MonoBehaviour {
                     // The collider is turned off so this checkpoint fires only once.
                     gameObject.GetComponent<BoxCollider>().enabled = false;
                     _rigBodyHead.isKinematic = false;
+                    AudioListener.volume = 1;
                     EventRelay.notification(gs, this);
                     ActiveObject();
                 }

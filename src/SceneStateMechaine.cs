@@ -93,7 +93,7 @@ public class SceneStateMechaine : MonoBehaviour {
 	void postLoadSceneState()
 	{
 
-		currnetScene = nextScene;
+		currnetScene = SceneManager.GetActiveScene().name;
 		sState = SceneStateEnum.ready;
 	}
 	void resetSceneState()

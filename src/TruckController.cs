@@ -56,6 +56,9 @@ public class TruckController : MonoBehaviour {
 	 yield return new WaitForSeconds(0.3f);
      kgs.SetTarget(this.gameObject);
 	}
+	void OnDestroy(){
+		EventRelay.hander -= EventRelay_hander;
+	}
 	void OnCollisionEnter(Collision other)
 	{
 		// Every contact with a rock-tagged object raises GameOver, so several hits raise it

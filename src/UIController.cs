@@ -17,6 +17,7 @@ public class UIController : ButtonFunctions {
 	public GameObject RescueAnimation;
 	public GameObject loadingAnimation;
 	public GameObject UnloadAnimation;
+	IEnumerator pauseWait;
 
 	public Canvas RccCanvase;
 
@@ -149,7 +150,7 @@ public class UIController : ButtonFunctions {
 		pnl.SetActive (true);
 
 		inPnlAnimation (pnl, true);
-		StartCoroutine (waitForAnimation ());
+		StartCoroutine (pauseWait = waitForAnimation ());
 	}
 
 	public override void Reset(){
@@ -160,6 +161,7 @@ public class UIController : ButtonFunctions {
 	}
 
 	public override void Resume(){
+		StopCoroutine (pauseWait);
 		AudioListener.volume = 1f;
 		Debug.Log ("up");
 		Time.timeScale = 1f;

@@ -151,6 +151,7 @@ namespace UnityEngine
             var r = new Routine { body = routine };
             if (r.Advance()) routines.Add(r);
         }
+        public void StopCoroutine(IEnumerator routine) { routines.RemoveAll(r => r.body == routine); }
 
         internal void StepRoutines()
         {

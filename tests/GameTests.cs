@@ -61,6 +61,8 @@ public class GameTests
             "click MainMenu LevelSelected 1\nwait 0.2\nshow Loader\nstate\n");
         Ordered(output, "LoaderCanvas active=True", "LoaderCanvas active=False", "fillAmount=1", "scene=mainMenu",
             "Loader active=True", "scene=GamePlay");
+        // A level picked while the menu's load is finishing still loads it.
+        Ordered(Play("wait 0.1\nclick MainMenu LevelSelected 1\nwait 0.3\nstate\n"), "scene=GamePlay");
     }
 
     [Fact]
@@ -141,8 +143,8 @@ public class GameTests
     [Fact]
     public void CheckpointWithoutCutsceneReleasesAtOnce()
     {
-        Ordered(PlayLevel(2, drive + "trigger Checkpoint2 Truck1\nshow Goal2\nshow Truck1\nshow Props2\nshow Checkpoint2\n"),
-            "Goal2 active", "isKinematic=False", "Props2 active=True", "BoxCollider enabled=False");
+        Ordered(PlayLevel(2, drive + "trigger Checkpoint2 Truck1\nshow Goal2\nshow Truck1\nshow Props2\nshow Checkpoint2\nstate\n"),
+            "Goal2 active", "isKinematic=False", "Props2 active=True", "BoxCollider enabled=False", "volume=1");
     }
 
     [Fact]
