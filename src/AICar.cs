@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AICar : MonoBehaviour
 {
-    public AICar()
-    {
-    }
-
     void Start()
     {
 

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class GameOver : MonoBehaviour
 {
-    public GameOver()
-    {
-    }
-
     // Use this for initialization
     void Start()
     {

@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class LevelController : MonoBehaviour {
-    public LevelController()
-    {
-    }
-
     // Use this for initialization
     void Start () {
         int currentLevel = GameStateManager.instance.GetCurrentLevel();

@@ -6,9 +6,6 @@ public class LookAt : MonoBehaviour {
     /// rotation is left alone.
     /// </summary>
     public static Transform transformToLook { get; set; }
-    public LookAt()
-    {
-    }
 
     // Use this for initialization
     void Start () {

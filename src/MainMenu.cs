@@ -18,10 +18,6 @@ public class MainMenu : ButtonFunctions
     /// </summary>
     bool btnPlayPressed = false;
 
-    public MainMenu()
-    {
-    }
-
     // Use this for initialization
     protected void Start()
     {

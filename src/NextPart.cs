@@ -15,10 +15,6 @@ public class NextPart : MonoBehaviour {
     public GameObject[] obj;
     public GameObject Animation;
 
-    public NextPart()
-    {
-    }
-
     // Use this for initialization
 	void Start () {
         // Cameras face this checkpoint from the start.
