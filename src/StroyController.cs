@@ -9,9 +9,9 @@ public class StroyController : MonoBehaviour {
 		RccCanvase.gameObject.SetActive (false);
 	
        // Level numbers start at 1; level N shows child N-1, so each level needs a story child.
-       int var = GameStateManager.instance.GetCurrentLevel ();
-		Debug.Log ("Story :" +var);
-		this.gameObject.transform.GetChild (var-1).gameObject.SetActive (true);
+       int level = GameStateManager.instance.GetCurrentLevel ();
+		Debug.Log ("Story :" +level);
+		this.gameObject.transform.GetChild (level-1).gameObject.SetActive (true);
 	
 	}
 	
