@@ -63,12 +63,10 @@ public class MainMenu : ButtonFunctions
     public void LevelSelected(int i)
     {
         Debug.Log("level Selected: " + i);
-        int j = i;
-        j--;
         Debug.Log("pp value :" + GameStateManager.instance.GetCompletedLevel());
         // Level i is playable only if level i-1 is completed. With 3 completed, levels 1 to 4 open
         // and 5 returns here.
-        if (j > GameStateManager.instance.GetCompletedLevel() && i > 0)
+        if (i - 1 > GameStateManager.instance.GetCompletedLevel() && i > 0)
         {
             return;
         }
@@ -80,9 +78,9 @@ public class MainMenu : ButtonFunctions
     }
     void unlockLevel()
     {
-      int x =  GameStateManager.instance.GetCompletedLevel();
-        Debug.Log(x);
-        for (int i=0; i < x; i++ )
+      int completed =  GameStateManager.instance.GetCompletedLevel();
+        Debug.Log(completed);
+        for (int i=0; i < completed; i++ )
         {
             // Child 2 holds the level buttons. Hides one overlay per completed level, starting at
             // its child 10.
