@@ -74,7 +74,7 @@ public class SceneStateMechaine : MonoBehaviour {
 	// Update is called once per frame
 	protected void Update () {
 
-		if(listDelegate[(int)sState] is updateDelegate)
+		if(listDelegate[(int)sState] != null)
 			listDelegate[(int)sState]();
 	}
 
@@ -141,7 +141,7 @@ public class SceneStateMechaine : MonoBehaviour {
 	protected void OnDestroy()
 	{
 
-		if(listDelegate is System.Object)
+		if(listDelegate != null)
 		{
 			for(int i = 0 ; i <= listDelegate.Length-1;i++)
 				listDelegate[i] = null;
